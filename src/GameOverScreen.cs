@@ -112,6 +112,8 @@ public class GameOverScreen : GUIItemsManager
 		mGameManager.LoadLevel(1);
 UnityEngine.Debug.Log ("5555555");
 		mGameManager.UpdateScore();
+		// Start set the play screen's button flag; as on the pause popup, input is given back.
+		mGameManager.EnableGamePlayScreenInput();
 		_screenManager.closeScreenManager();
 		
 	}//eo OnRetryButtonClicked

@@ -71,7 +71,7 @@ public class MainMenuScreen : GUIItemsManager
         if((PlayerPrefs.GetInt("FirstTimeAd") == 1) && (PlayerPrefs.GetInt("OnLaunch") == 1))
         {
             PlayerPrefs.SetInt("OnLaunch",0);
-            ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.Show_FullScreen_Ads,string.Empty,null);
+            mGameManager.ShowFullScreenAds();
         }
 
         // Set after the check, so the check fails on the first visit and can pass from then on.
