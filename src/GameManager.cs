@@ -266,7 +266,38 @@ public class GameManager : MonoBehaviour {
 
 
 
+	/// <summary>
+	/// The level editor's panel above the palette: the play/edit switch, level number and target
+	/// fields, the level score, and Load, Save and Clean for the level in the number field.
+	/// </summary>
 	void OnGUI(){
+		if(!_bIsLevelEditor)
+			return;
+
+		if(GUI.Button(new Rect(5, 5, 110, 30), mstrPlayEditButtonText)){
+			mbEditMode = !mbEditMode;
+			if(mbEditMode){
+				mstrPlayEditButtonText = "PlayMode";
+				EnableTempObject();
+			}else{
+				mstrPlayEditButtonText = "EditMode";
+				DisableTempObject();
+			}
+		}
+		mstrCurrentLevel = GUI.TextField(new Rect(120, 5, 80, 30), mstrCurrentLevel);
+		mstrTargetScore = GUI.TextField(new Rect(205, 5, 100, 30), mstrTargetScore);
+		GUI.Label(new Rect(310, 5, 100, 30), mstrLevelScore);
+
+		if(GUI.Button(new Rect(5, 40, 110, 30), "Load")){
+			LoadLevel(byte.Parse(mstrCurrentLevel));
+		}
+		if(GUI.Button(new Rect(120, 40, 110, 30), "Save")){
+			TargetScore = uint.Parse(mstrTargetScore);
+			mLevelManager.SaveElement(int.Parse(mstrCurrentLevel), GameObject.FindGameObjectsWithTag("Object"));
+		}
+		if(GUI.Button(new Rect(235, 40, 110, 30), "Clean")){
+			mLevelManager.CleanLevel(byte.Parse(mstrCurrentLevel));
+		}
 	}
 
 	/// <summary>
@@ -567,6 +598,7 @@ public class GameManager : MonoBehaviour {
 						// piece at (3.5, 2.5).
 						GameObject obj = (GameObject)Instantiate(_oObjects[miSelectedIndex], new Vector3((int)pos.x + 0.5f, (int)pos.y + 0.5f , 0f), Quaternion.identity);
 						obj.name = _oObjects[miSelectedIndex].name;
+						obj.GetComponent<GamePlayObject>().ObjectID = ++miObjectID;
 						
 						mTileManger.SetTileStatus(pos.x, pos.y , true, obj);
 					}
@@ -838,11 +870,13 @@ public class GameManager : MonoBehaviour {
 			DataHandler.SetIsGameOver (false);
 		}
 
-		// The last level does not auto-advance. Past that, the player stays on the completed
-		// board.
+		// The last level does not auto-advance: it opens the Game Complete screen instead.
 		if(miCurrentLevel < _iNumberOfLevels){
 			Invoke("LoadLevelAfterDelay",1.5f);
 
+		}else{
+			GameObject obj = (GameObject)Instantiate(_oScreenManager, Vector3.zero, Quaternion.identity);
+			obj.GetComponent<ScreenManager>().defaultScreen = "GameCompleteScreen";
 		}
 	}
 

@@ -61,6 +61,14 @@ namespace UnityEngine
             return mMethods[(t, name)] = m;
         }
 
+        /// <summary>Calls a script's method by name; as in Unity, an exception is logged and the
+        /// frame goes on.</summary>
+        internal static object Call(MonoBehaviour owner, string method)
+        {
+            try { return MethodOf(owner.GetType(), method)?.Invoke(owner, null); }
+            catch (TargetInvocationException e) { Console.WriteLine("Exception: " + e.InnerException); return null; }
+        }
+
         static IEnumerable<MonoBehaviour> LiveBehaviours() =>
             ActiveObjects().SelectMany(o => o.mComponents.OfType<MonoBehaviour>()).Where(b => b.enabled && b.mbAwake);
 
@@ -99,7 +107,7 @@ namespace UnityEngine
             foreach (var inv in mInvokes.Where(i => i.at <= Time.time).ToList())
             {
                 mInvokes.Remove(inv);
-                if (inv.owner) MethodOf(inv.owner.GetType(), inv.method).Invoke(inv.owner, null);
+                if (inv.owner) Call(inv.owner, inv.method);
             }
 
             foreach (Coroutine c in mCoroutines.ToList())

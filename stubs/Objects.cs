@@ -228,7 +228,7 @@ namespace UnityEngine
 
         public static void print(object message) => Debug.Log(message);
 
-        internal object SendMessage(string method) => Engine.MethodOf(GetType(), method)?.Invoke(this, null);
+        internal object SendMessage(string method) => Engine.Call(this, method);
 
         public void Invoke(string methodName, float time) => Engine.mInvokes.Add((Time.time + time, this, methodName));
 
@@ -251,7 +251,8 @@ namespace UnityEngine
 
         internal void Step()
         {
-            if (!mOwner || !mRoutine.MoveNext()) { mbDone = true; return; }
+            try { if (!mOwner || !mRoutine.MoveNext()) { mbDone = true; return; } }
+            catch (Exception e) { Console.WriteLine("Exception: " + e); mbDone = true; return; }
             mlFrame = Engine.mlFrame;
             mfResumeAt = mRoutine.Current is WaitForSeconds w ? Time.time + w.mfSeconds : Time.time;
         }

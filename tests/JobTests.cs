@@ -293,3 +293,61 @@ public class JobTests
         Assert.Contains("rating asked", game.Printed());
     }
 }
+
+/// <summary>Jobs 9 and 15: the last level and the level editor.</summary>
+public class EndAndEditorTests
+{
+    static void ClearLevel1(Game game) => game.Run("tap 2.5 0.5", "wait 1", "tap 6.5 0.5", "wait 1", "tap 7.5 0.5", "wait 3");
+
+    [Fact]
+    public void LastLevelCleared_OpensGameComplete_RetryReplaysLevel_HomeGoesToMenu()
+    {
+        using var game = new Game();
+        game.NewGame();
+        game.Gm._iNumberOfLevels = 1;
+        ClearLevel1(game);
+        Assert.Contains("RetryButton", game.Show());
+        Assert.Equal(1, game.Gm.CurrentLevel);
+        game.Run("press RetryButton", "wait 0.5");
+        Assert.Equal("..BBBBGGYR", game.Row(0));
+        Assert.DoesNotContain("RetryButton", game.Show());
+        ClearLevel1(game);
+        game.Run("press HomeButton", "wait 1");
+        Assert.Contains("NewGameButton", game.Show());
+        Assert.DoesNotContain("board:", game.Show());
+    }
+
+    [Fact]
+    public void LevelEditor_PlaceRemoveSaveLoadCleanAndPlayMode()
+    {
+        using var game = new Game(editor: true);
+        Assert.Contains("palette: Blue, Green", game.Show());
+        Assert.Equal("..BBBBGGYR", game.Row(0));
+        game.Run("tap 1.5 10.6", "tap 0.5 5.5", "tap 1.5 5.5", "tap 2.5 5.5", "wait 0.1");
+        Assert.Contains("Green*", game.Show());
+        Assert.Equal("GGG.......", game.Row(5));
+        game.Run("tap 2.5 5.5", "wait 0.1");
+        Assert.Equal("GG........", game.Row(5));
+
+        game.Run("click 160 620", "type 20", "click 255 620", "type 40", "press Save", "wait 0.1");
+        string file = Path.Combine(game.Data, "Assets", "Resources", "XML", "Level20Data.xml");
+        Assert.Contains("levelNumber=\"20\" targetScore=\"40\"", File.ReadAllText(file));
+        game.Run("click 160 620", "type 2", "press Load", "wait 0.1");
+        Assert.NotEqual("GG........", game.Row(5));
+        game.Run("click 160 620", "type 20", "press Load", "wait 0.1");
+        Assert.Equal("GG........", game.Row(5));
+        Assert.Equal(40u, game.Gm.TargetScore);
+
+        game.Run("press PlayMode", "wait 0.1");
+        Assert.DoesNotContain("palette", game.Show());
+        Assert.Contains("button \"EditMode\"", game.Show());
+        game.Run("tap 0.5 5.5", "wait 1");
+        Assert.Equal("..........", game.Row(5));
+        game.Run("press EditMode", "wait 0.1");
+        Assert.Contains("palette: Blue, Green*", game.Show());
+
+        game.Run("press Clean", "wait 0.1");
+        Assert.False(File.Exists(file));
+        Assert.Equal("..........", game.Row(0));
+    }
+}
