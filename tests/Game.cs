@@ -18,10 +18,10 @@ public class Game : IDisposable
     readonly TextWriter mConsole = Console.Out;
     public Player Player;
 
-    public Game(bool editor = false)
+    public Game(bool editor = false, bool toMenu = true)
     {
         Console.SetOut(mOut);
-        Launch(editor);
+        Launch(editor, toMenu);
     }
 
     static string FindAssets()
@@ -32,13 +32,13 @@ public class Game : IDisposable
     }
 
     /// <summary>A launch of the app: statics start anew, saved data stays; splash, then menu.</summary>
-    public void Launch(bool editor = false)
+    public void Launch(bool editor = false, bool toMenu = true)
     {
         GameManager._iHintTiming = 0;
         GameManager._miRateApplication = 0;
         PhonePlatform.PurchasePays = false;
         Player = new Player(Assets, Data, editor);
-        Run("wait 2.1");
+        if (toMenu) Run("wait 2.1");
     }
 
     /// <summary>Runs the commands; returns what the last `show` printed.</summary>

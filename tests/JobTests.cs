@@ -8,10 +8,9 @@ public class JobTests
     [Fact]
     public void Launch_ShowsSplashThenMenu_WritesDefaults_PlaysMusic()
     {
-        using var game = new Game();
-        game.Player = new Player(Path.GetFullPath(Path.Combine(game.Data, "Assets")), game.Data, false);
+        using var game = new Game(toMenu: false);
         Assert.Contains("texture \"Splash\"", game.Show());
-        Assert.DoesNotContain("NewGameButton", game.Show());
+        Assert.False(DataHandler.GetGamePlayedOnceStatus());
         game.Run("wait 2.1");
         Assert.Contains("NewGameButton", game.Show());
         Assert.True(DataHandler.GetGamePlayedOnceStatus());
@@ -235,6 +234,7 @@ public class JobTests
         Assert.False(DataHandler.GetSoundStatus());
         Assert.Contains("music paused", game.Printed());
         game.Launch();
+        Assert.DoesNotContain("music plays", game.Printed());
         Assert.Contains("SoundOff[SoundOffImage]", game.Show());
         game.NewGame();
         game.Run("tap 2.5 0.5", "wait 1");
