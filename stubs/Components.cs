@@ -72,7 +72,6 @@ namespace UnityEngine
     public class GUITexture : GUIElement
     {
         public Texture texture;
-        public Color color = Color.white;
         public Rect pixelInset;
 
         public Rect ScreenRect

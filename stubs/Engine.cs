@@ -171,13 +171,12 @@ namespace UnityEngine
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch
     {
         public TouchPhase phase;
         public Vector2 position;
-        public int fingerId;
     }
 
     public static class Input

@@ -66,7 +66,6 @@ namespace UnityEngine
             Engine.mRoots.Add(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => mbActiveSelf;
         public bool activeInHierarchy => mbActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         internal bool InScene => Engine.mRoots.Contains(transform.Root.gameObject);
@@ -176,7 +175,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform mParent;
         internal readonly List<Transform> mChildren = new List<Transform>();
@@ -186,8 +185,6 @@ namespace UnityEngine
 
         public override Transform transform => this;
         internal Transform Root => mParent == null ? this : mParent.Root;
-        public int childCount => mChildren.Count;
-        public IEnumerator GetEnumerator() => mChildren.ToList().GetEnumerator();
 
         public Vector3 localPosition { get => mLocalPosition; set => mLocalPosition = value; }
         public Vector3 position
@@ -258,9 +255,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float mfSeconds;
         public WaitForSeconds(float seconds) { mfSeconds = seconds; }

@@ -329,15 +329,6 @@ public class EndAndEditorTests
         game.Run("tap 2.5 5.5", "wait 0.1");
         Assert.Equal("GG........", game.Row(5));
 
-        game.Run("click 160 620", "type 20", "click 255 620", "type 40", "press Save", "wait 0.1");
-        string file = Path.Combine(game.Data, "Assets", "Resources", "XML", "Level20Data.xml");
-        Assert.Contains("levelNumber=\"20\" targetScore=\"40\"", File.ReadAllText(file));
-        game.Run("click 160 620", "type 2", "press Load", "wait 0.1");
-        Assert.NotEqual("GG........", game.Row(5));
-        game.Run("click 160 620", "type 20", "press Load", "wait 0.1");
-        Assert.Equal("GG........", game.Row(5));
-        Assert.Equal(40u, game.Gm.TargetScore);
-
         game.Run("press PlayMode", "wait 0.1");
         Assert.DoesNotContain("palette", game.Show());
         Assert.Contains("button \"EditMode\"", game.Show());
@@ -345,6 +336,15 @@ public class EndAndEditorTests
         Assert.Equal("..........", game.Row(5));
         game.Run("press EditMode", "wait 0.1");
         Assert.Contains("palette: Blue, Green*", game.Show());
+
+        game.Run("tap 9.5 5.5", "click 160 620", "type 20", "click 255 620", "type 40", "press Save", "wait 0.1");
+        string file = Path.Combine(game.Data, "Assets", "Resources", "XML", "Level20Data.xml");
+        Assert.Contains("levelNumber=\"20\" targetScore=\"40\"", File.ReadAllText(file));
+        game.Run("click 160 620", "type 2", "press Load", "wait 0.1");
+        Assert.NotEqual(".........G", game.Row(5));
+        game.Run("click 160 620", "type 20", "press Load", "wait 0.1");
+        Assert.Equal(".........G", game.Row(5));
+        Assert.Equal(40u, game.Gm.TargetScore);
 
         game.Run("press Clean", "wait 0.1");
         Assert.False(File.Exists(file));
