@@ -36,7 +36,7 @@ namespace UnityEngine
         /// inside the prefab point at the clones.</summary>
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original is Component c ? c.gameObject : (GameObject)original;
+            var source = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             GameObject clone = source.CloneInto(null, map);
             foreach (Object o in map.Values)
@@ -46,7 +46,7 @@ namespace UnityEngine
             clone.transform.rotation = rotation;
             Engine.mRoots.Add(clone);
             clone.WakeUp();
-            return original is Component ? map[original] : clone;
+            return clone;
         }
     }
 

@@ -74,6 +74,7 @@ public class JobTests
         string screen = game.Show();
         Assert.Contains("popups: Praise4", screen);
         Assert.Contains("scores: 80", screen);
+        Assert.True(GameObject.Find("EffectBlue(Clone)"));
         Assert.Contains("ScoreText=80", screen);
         string printed = game.Printed();
         Assert.Contains("sound: DestroyLow", printed);
