@@ -8,7 +8,7 @@ public class GUIItemsManager : MonoBehaviour
 {
     //state of the screen, from entering to exit complete
     public eGUI_ITEMS_MANAGER_STATE meState;
-    //the screen manager that loaded this screen
+    //the screen manager that loaded this screen, set by it before the screen starts
     public ScreenManager _screenManager;
     //true once Init has run, so the screen settles only after its own Start
     private bool mbIsInitialised;
@@ -24,8 +24,6 @@ public class GUIItemsManager : MonoBehaviour
     public void Init()
     {
         meState = eGUI_ITEMS_MANAGER_STATE.Enter;
-        if (!_screenManager)
-            _screenManager = transform.parent.GetComponent<ScreenManager>();
         mbIsInitialised = true;
     }
 

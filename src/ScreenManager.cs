@@ -82,7 +82,7 @@ public class ScreenManager : MonoBehaviour
             mCurrentScreen.OnEntryAnimationCompleted();
         }
 
-        if (!mbIsInputEnabled || !mCurrentScreen)
+        if (!mbIsInputEnabled)
             return;
         foreach (Touch touch in Input.touches)
         {
