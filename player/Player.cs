@@ -19,7 +19,7 @@ public class Player
     public bool Quit => Engine.QuitRequested;
 
     /// <summary>Installs the shipped Resources into the run-time data folder, as a build would,
-    /// keeping levels saved there, and starts the splash.</summary>
+    /// keeping levels saved there since, and starts the splash.</summary>
     public Player(string shippedAssets, string dataFolder, bool editor)
     {
         mbEditor = editor;
@@ -29,7 +29,7 @@ public class Player
         {
             string target = Path.Combine(Application.dataPath, "Resources", Path.GetRelativePath(Path.Combine(shippedAssets, "Resources"), file));
             Directory.CreateDirectory(Path.GetDirectoryName(target));
-            if (!File.Exists(target)) File.Copy(file, target);
+            if (!File.Exists(target) || File.GetLastWriteTimeUtc(target) < File.GetLastWriteTimeUtc(file)) File.Copy(file, target, true);
         }
         Engine.QuitRequested = false;
         Engine.RegisterScene("Splash", BuildSplash);

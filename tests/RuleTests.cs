@@ -80,7 +80,7 @@ public class LevelManagerTests
         using var game = new Game();
         game.NewGame();
         Assert.True(Levels.LoadLevel(12));
-        Assert.Equal(30u, game.Gm.TargetScore);
+        Assert.Equal(39900u, game.Gm.TargetScore);
         Assert.False(Levels.LoadLevel(99));
     }
 
