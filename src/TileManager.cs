@@ -469,6 +469,9 @@ public class TileManager : MonoBehaviour
 				ApplyPowerUp((byte)(iRow+1),(byte)(iCol-1),(byte)iType);
 			}
 		}
+		// As after a match, settling ends in the check for a remaining move, which declares the
+		// result when the new colours leave none.
+		ArrangeObjectsVertical();
 	}//eo PowerUpObjectClicked
 	/// <summary>
 	/// Destroys the specified game object on tile and settle to new power up object.

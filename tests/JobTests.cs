@@ -91,13 +91,17 @@ public class JobTests
     {
         using var game = new Game();
         game.NewGame();
-        game.Board((0, 3, 0), (1, 4, 0), (2, 5, 0), (3, 3, 1), (5, 4, 1), (4, 5, 1), (0, 3, 2), (1, 4, 2), (2, 5, 2), (1, 6, 0));
+        game.Board((0, 6, 0), (1, 7, 0), (2, 8, 0), (3, 6, 1), (5, 7, 1), (4, 8, 1), (0, 6, 2), (1, 7, 2), (2, 8, 2), (1, 9, 0));
         game.Printed();
-        game.Run("tap 4.5 1.5", "wait 0.5");
+        game.Run("tap 7.5 1.5", "wait 0.5");
         Assert.Contains("sound: PowerUp", game.Printed());
-        string square = game.Row(2).Substring(3, 3) + game.Row(1).Substring(3, 3) + game.Row(0).Substring(3, 3);
+        string square = game.Row(2).Substring(6, 3) + game.Row(1).Substring(6, 3) + game.Row(0).Substring(6, 3);
         Assert.Matches("^([BGRYP])\\1{8}$", square);
-        Assert.Equal('G', game.Row(0)[6]);
+        Assert.Equal('G', game.Row(0)[9]);
+        Assert.False(game.Gm.IsGameOver);
+        game.Board((5, 9, 0));
+        game.Run("tap 9.5 0.5", "wait 1");
+        Assert.True(game.Gm.IsGameOver);
     }
 
     [Fact]

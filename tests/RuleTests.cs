@@ -8,7 +8,7 @@ using Xunit;
 /// power-up at the board's edges.</summary>
 public class TileManagerTests
 {
-    const int B = 0, G = 1, R = 2, P = 5;
+    const int B = 0, G = 1, R = 2, Y = 3, P = 5;
 
     [Fact]
     public void GroupSearch_FollowsTurnsOnly_ThroughOneColour_MediumSoundAndPraise()
@@ -59,8 +59,9 @@ public class TileManagerTests
     {
         using var game = new Game();
         game.NewGame();
-        game.Board((G, 8, 0), (P, 9, 0), (R, 8, 1), (B, 9, 1), (B, 0, 9), (P, 0, 8), (R, 1, 9), (G, 1, 8), (B, 0, 7), (R, 1, 7), (G, 2, 7));
-        game.Run("tap 9.5 0.5", "tap 0.5 8.5", "wait 0.1");
+        game.Board(new[] { (G, 8, 0), (P, 9, 0), (R, 8, 1), (B, 9, 1), (B, 0, 9), (P, 0, 8), (R, 1, 9), (G, 1, 8), (B, 0, 7), (R, 1, 7), (G, 2, 7) }
+            .Concat(Enumerable.Range(0, 26).Select(i => (Y, i < 8 ? i : (i - 8) % 3, i < 8 ? 0 : 1 + (i - 8) / 3))).ToArray());
+        game.Run("tap 9.5 0.5", "wait 0.1", "tap 0.5 8.5", "wait 0.1");
         Assert.Matches("^([BGRYP])\\1$", game.Row(1).Substring(8));
         Assert.Equal(game.Row(1)[8], game.Row(0)[8]);
         Assert.Equal(game.Row(1)[8], game.Row(0)[9]);
